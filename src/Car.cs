@@ -437,6 +437,26 @@ public class Car : MonoBehaviour{
 	
 	
 	void handleTouches(){
+		touchEmulator();
+		foreach(Touch touch in Input.touches){
+			if(gasButton.HitTest(touch.position)){
+				motorInputTouch = 1;
+			}else if(brakeButton.HitTest(touch.position)){
+				motorInputTouch = -1;
+			}
+			if(leftTurnButton.HitTest(touch.position)){
+				steerInputTouch = -1;
+			}else if(rightTurnButton.HitTest(touch.position)){
+				steerInputTouch = 1;
+			}
+			if(touch.phase == TouchPhase.Began){
+				if(camButton.HitTest(touch.position)){
+					cameraObj.SendMessage("changeView");
+				}else if(muteButton.HitTest(touch.position)){
+					sounds.SendMessage("toggleMute");
+				}
+			}
+		}
 	}
 	
 	/// <summary>
@@ -595,6 +615,7 @@ public class Car : MonoBehaviour{
 		clear = true;
 		lostObj = true;
 		setControls(false);
+		gameScript.CargoLost();
 	}
 	
 	public void OutOfTime(){
@@ -615,5 +636,11 @@ public class Car : MonoBehaviour{
 	}
 	
 	void setControls(bool state){
+		gasButton.gameObject.SetActive(state);
+		brakeButton.gameObject.SetActive(state);
+		leftTurnButton.gameObject.SetActive(state);
+		rightTurnButton.gameObject.SetActive(state);
+		camButton.gameObject.SetActive(state);
+		muteButton.gameObject.SetActive(state);
 	}
 }

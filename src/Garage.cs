@@ -22,11 +22,12 @@ public class Garage : MonoBehaviour
 		car = GameObject.FindGameObjectWithTag(Globals.Tags.CAR);
 		csens = GameObject.FindGameObjectsWithTag(Globals.Tags.CAR_SENSOR);
 
+		trailer = GameObject.FindGameObjectWithTag(Globals.Tags.TRAILER);
+		tsens = GameObject.FindGameObjectsWithTag(Globals.Tags.TRAILER_SENSOR);
+
 		if(parkCar)
 		{
 			parkTrailer = false;
-			trailer = GameObject.FindGameObjectWithTag(Globals.Tags.TRAILER);
-			tsens = GameObject.FindGameObjectsWithTag(Globals.Tags.TRAILER_SENSOR);
 		}
 	}
 	
