@@ -25,7 +25,7 @@ public static class Program {
 			}
 			try{
 				Do(line);
-			}catch(Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException){
+			}catch(Exception e){
 				Console.WriteLine("error: " + e.Message);
 			}
 			GameObject timer = GameObject.Find("Timer");

@@ -124,9 +124,10 @@ public static class Scenes {
 			GameObject trailerObject = Box(Make("Trailer", guide, 0, 0, -6, "trailer"), 2.5f, 3, 8);
 			trailerObject.AddComponent<Rigidbody>();
 			trailerObject.AddComponent<Trailer>().feet = Make("Feet", trailerObject, 0, -1, 3);
-			for(int i = 0; i < 5; i++){
-				Make("TSensor" + (i + 1), trailerObject, i < 4 ? (i % 2 == 0 ? -1 : 1) : 0, 0, i < 4 ? (i < 2 ? 3 : -3) : 0, "sensor");
+			for(int i = 0; i < 4; i++){
+				Make("TSensor" + (i + 1), trailerObject, i % 2 == 0 ? -1 : 1, 0, i < 2 ? 3 : -3, "sensor");
 			}
+			Make("TSensor5", trailerObject, 0, 0, 0, "sensor");
 			GameObject cargo = Box(Make("Cargo", trailerObject, 0, 1.5f, 0, "crate"), 2, 1, 2);
 			cargo.AddComponent<Rigidbody>();
 			cargo.AddComponent<Cargo>();

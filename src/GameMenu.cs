@@ -73,7 +73,7 @@ public class GameMenu : MonoBehaviour {
 		}
 	}
 
-	void send(string message, string eventName){
-		GameObject.FindGameObjectWithTag(Globals.Tags.GAME).SendMessage(message, eventName);
+	void send(string methodName, string eventName){
+		GameObject.FindGameObjectWithTag(Globals.Tags.GAME).SendMessage(methodName, eventName);
 	}
 }
