@@ -34,7 +34,8 @@ public static class Engine {
 		Each("Start");
 		if(Time.timeScale > 0) Each("FixedUpdate");
 		Each("Update");
-		foreach(var timer in timers.ToArray().Where(t => t.due <= Time.time)){
+		// Due in the frame nearest its time, whatever the float error of the running clock.
+		foreach(var timer in timers.ToArray().Where(t => t.due <= Time.time + Time.deltaTime / 2)){
 			timers.Remove(timer);
 			if(timer.method == null) Destroy(timer.target, 0);
 			else Call(timer.target as Component, timer.method);
