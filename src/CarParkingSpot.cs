@@ -117,8 +117,8 @@ public class CarParkingSpot: MonoBehaviour {
 				// Converts m/s to km/h: 0.1 m/s is 0.36 km/h.
 				carSpeed = car.rigidbody.velocity.magnitude*3.6f;
 
-				// Plain difference of 0–360 yaw values with no wrapping: 350 and 10 give 340.
-				angleBetweenBoth = Mathf.Abs(car.transform.rotation.eulerAngles.y - transform.rotation.eulerAngles.y);
+				// Shortest difference of the two yaw values: 350 and 10 give 20.
+				angleBetweenBoth = Mathf.Abs(Mathf.DeltaAngle(car.transform.rotation.eulerAngles.y, transform.rotation.eulerAngles.y));
 				
 				if(carSpeed < 0.5f && angleBetweenBoth < 70){
 					

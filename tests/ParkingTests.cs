@@ -48,7 +48,7 @@ public class ParkingTests : Play {
 		Assert.False(Game.carParked);
 		Do("put Car 0 0 60 0 0 0", "speed Car 0 0 1", "frames 2");
 		Assert.False(Game.carParked);
-		Do("speed Car 0 0 0", "frames 2");
+		Do("speed Car 0 0 0", "put Car 0 0 60 0 350 0", "frames 2");
 		Assert.True(Game.nextLevel);
 		Assert.Contains("Level complete: 2 stars, score " + Game.Score + ", time " + Game.LevelTime, Engine.Drawn);
 		Assert.Equal(149, Game.Score);

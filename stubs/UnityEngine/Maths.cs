@@ -73,6 +73,7 @@ public static class Mathf {
 	public static float Abs(float f) => MathF.Abs(f);
 	public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 	public static float InverseLerp(float a, float b, float value) => a == b ? 0 : Clamp((value - a) / (b - a), 0, 1);
+	public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
 }
 
 public struct Bounds {
