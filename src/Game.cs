@@ -298,7 +298,7 @@ public class Game : MonoBehaviour {
 		{
 			if(isPaused)
 			{
-				runTimer = true;
+				runTimer = !cargoLost;
 				Time.timeScale = 1;
 				isPaused = false;
 			}

@@ -52,6 +52,8 @@ public class Guide : MonoBehaviour
 	{
 		gameObject.transform.parent = null;
 		rigidbody.isKinematic = false;
+		connect = false;
+		timer = 0;
 	}
 
 	void ConnectTrailer()
