@@ -14,9 +14,7 @@ public class Wheel : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		Vector3 position = wCollider.transform.position;
-
-		transform.position = position;
+		transform.position = wCollider.transform.position;
 		// The spin is applied about the local X axis, followed by the steer angle about Y.
 		transform.rotation = wCollider.transform.rotation * Quaternion.Euler(wheelRotation, wCollider.steerAngle, 0);
 
