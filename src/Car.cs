@@ -101,7 +101,7 @@ public class Car : MonoBehaviour{
 	public float CurrentDamage{
 		get{
 			// Fraction of damage taken: 2 bumps with MaxDamage 5 gives 0.4, and 5 gives 1.0.
-			return ((float)currentDamage / (float)MaxDamage);
+			return (float)currentDamage / MaxDamage;
 		}
 	}
 	public AnimationCurve turnSpeedCurve;
